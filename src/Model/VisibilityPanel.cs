@@ -1,0 +1,66 @@
+using ConfigCreate.Controls;
+
+namespace ConfigCreate.Model;
+
+/// <summary>
+/// 可见面板
+/// </summary>
+internal class VisibilityPanel
+{
+    /// <summary>
+    /// 控制面板列表-且
+    /// </summary>
+    private List<CreateControlBasePanel> Panels = new List<CreateControlBasePanel>();
+    /// <summary>
+    /// 控制面板列表对应的值
+    /// </summary>
+    private List<object> Values = new List<object>();
+    /// <summary>
+    /// 取反
+    /// </summary>
+    private bool IsReversal = true;
+
+    public VisibilityPanel(CreateControlBasePanel panel, object value, bool is_reversal)
+    {
+        Panels.Add(panel);
+        Values.Add(value);
+        IsReversal = is_reversal;
+    }
+
+    /// <summary>
+    /// 追加面板列表-且
+    /// </summary>
+    /// <param name="panel"></param>
+    public void AddPanelAndValue(CreateControlBasePanel panel, object value, bool is_reversal)
+    {
+        // Each call overwrites IsReversal, so the last call decides whether the whole result is
+        // inverted.
+        Panels.Add(panel);
+        Values.Add(value);
+        IsReversal = is_reversal;
+    }
+
+    /// <summary>
+    /// 检查此面板的可见性状态
+    /// </summary>
+    public bool CheckVisibility()
+    {
+        var visibility = IsVisible();
+        if (IsReversal)
+            return !visibility;
+        return visibility;
+    }
+
+    /// <summary>
+    /// True as soon as any panel matches its paired value, so the conditions act as an OR.
+    /// </summary>
+    private bool IsVisible()
+    {
+        for (int i = 0; i < Panels.Count; i++)
+        {
+            if (Panels[i].CheckValue(Values[i]))
+                return true;
+        }
+        return false;
+    }
+}
