@@ -4,9 +4,7 @@ using System.Windows.Media;
 using ConfigCreate.Attributes;
 using ConfigCreate.Controls;
 using ConfigCreate.Model;
-using Microsoft.Xaml.Behaviors.Core;
 using Newtonsoft.Json;
-using ObjectCloner.Extensions;
 
 namespace ConfigCreate;
 

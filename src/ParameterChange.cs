@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using ObjectCloner.Extensions;
 using System;
 using System.Windows;
 

@@ -1,4 +1,3 @@
-using HandyControl.Tools.Extension;
 using System;
 using System.Windows;
 using System.Windows.Controls;
