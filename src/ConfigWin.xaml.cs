@@ -435,9 +435,7 @@ namespace ConfigCreate
 			double group_height = double.NaN,
 			string parent_key = null)
 		{
-			// Dock panel groups placed through this method are always attached without a parent
-			// key, whatever parent_key holds.
-			return cpanel.SetDockPanelGroup(header_name,group_name,dock,group_width,group_height, null);
+			return cpanel.SetDockPanelGroup(header_name,group_name,dock,group_width,group_height, parent_key);
 		}
 
 		public bool AddDockPanel(

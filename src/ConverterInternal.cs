@@ -519,7 +519,7 @@ public static partial class ConverterInternal
                 cpwd.Title,
                 cpwd.Placeholder,
                 cpwd.PasswordLength,
-                cpwd.ShowClearButton,
+                cpwd.ShowEyeButton,
                 cpwd.ShowClearButton,
                 cpwd.PasswordChar,
                 cpwd.GetGroupIndex,
@@ -722,7 +722,7 @@ public static partial class ConverterInternal
                 ctextblock.Background,
                 ctextblock.FontWeight,
                 ctextblock.FontFamily,
-                ctextblock.GetHeaderIndex,
+                ctextblock.GetGroupIndex,
                 ctextblock.HeaderIndex,
                 ctextblock.Remark,
                 save_config

@@ -300,7 +300,7 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
                 data_list ??= new List<BindingData>();
                 data_list.Add(new BindingData() { NodeName = "无", RoutePath = "" });
             }
-            else if (data_list.Count > 0 || string.IsNullOrEmpty(data_list[0].RoutePath))
+            else if (!string.IsNullOrEmpty(data_list[0].RoutePath))
             {
                 data_list.Insert(0, new BindingData() { NodeName = "无", RoutePath = "" });
             }
@@ -1079,7 +1079,7 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
         MainContent = openFile;
         PropertyPath = property_path;
         BindingObject = binding_object;
-        ControlType = ControlType.OpenFile;
+        ControlType = is_multiselect ? ControlType.MultiOpenFile : ControlType.OpenFile;
     }
     #endregion
 
