@@ -49,6 +49,12 @@ public class EmptyTitleSettings
     public string Name { get; set; } = string.Empty;
 }
 
+public class CustomControlSettings
+{
+    [CreateCustomControl("常规", "基本")]
+    public Target Device { get; set; } = new Target();
+}
+
 public class RestoreTests
 {
     private static readonly string ConfigFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config");
@@ -126,11 +132,17 @@ public class RestoreTests
     }
 
     [Fact]
-    public void LoadCreateConfig_raises_ConfigException_for_a_marker_without_title()
+    public void LoadCreateConfig_requires_a_title_only_where_CheckTitle_is_true()
     {
-        var path = WriteConfig("restore_empty_title.json", ("常规", "基本", "Name", "x"));
+        var path = WriteConfig("restore_empty_title.json",
+            ("常规", "基本", "Name", "x"),
+            ("常规", "基本", "Device", new Target { Address = "10.0.0.8" }));
 
         var err = Assert.Throws<ConfigException>(() => new EmptyTitleSettings().LoadCreateConfig(path));
         Assert.Equal("标题不能为空", err.Message);
+
+        var custom = new CustomControlSettings();
+        custom.LoadCreateConfig(path);
+        Assert.Equal("10.0.0.8", custom.Device.Address);
     }
 }

@@ -16,6 +16,8 @@ public class TagContainer : ItemsControl
     public TagContainer()
     {
         ItemsPanel = new ItemsPanelTemplate(new FrameworkElementFactory(typeof(WrapPanel)));
+        // Covers what lies under it, such as CreateControlOpenFile's text box.
+        Background = SystemColors.WindowBrush;
     }
 
     protected override DependencyObject GetContainerForItemOverride() => new Tag(this);
