@@ -324,7 +324,8 @@ public static partial class ConverterInternal
                 // A key repeated in the file keeps its last value, because assignment overwrites
                 // earlier entries.
                 var dic_value = new Dictionary<Model.GroupHeader, object>();
-                var gen = JsonConvert.DeserializeObject<List<Model.GroupHeaderObject>>(File.ReadAllText(config_file));
+                var gen = JsonConvert.DeserializeObject<List<Model.GroupHeaderObject>>(File.ReadAllText(config_file),
+                    new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
                 if (gen != null)
                 {
                     foreach (var item in gen)

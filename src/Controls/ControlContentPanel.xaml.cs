@@ -343,9 +343,7 @@ namespace ConfigCreate.Controls
             var bo = GetSetObject(binding_object);
             var pgh = CheckGroupHeader(header_name, group_name, property_path);
             var panel = CreatePanel(pgh, "", save_config);
-            // This passes the raw binding_object rather than the copy, so a text block shows the
-            // original instance.
-            panel.AddTextBlock(binding_object, property_path, style_key, horizontal_alignment, font_size, foreground, background, font_weight, font_family);
+            panel.AddTextBlock(bo, property_path, style_key, horizontal_alignment, font_size, foreground, background, font_weight, font_family);
             panel.Remark = remark ?? string.Empty;
             GetGroupPanel(header_name, group_name, group_index, header_index).AddControlPanel(panel);
         }
@@ -355,9 +353,8 @@ namespace ConfigCreate.Controls
             var bo = GetSetObject(binding_object);
             var pgh = CheckGroupHeader(header_name, group_name, property_path);
             var panel = CreatePanel(pgh, title, save_config);
-            // Like AddTextBlock, this binds the original instance instead of the copy. An empty
-            // title tells the panel to hide its title area.
-            panel.AddCustomControl(binding_object, property_path, string.IsNullOrEmpty(title));
+            // An empty title tells the panel to hide its title area.
+            panel.AddCustomControl(bo, property_path, string.IsNullOrEmpty(title));
             panel.Remark = remark ?? string.Empty;
             GetGroupPanel(header_name, group_name, group_index, header_index).AddControlPanel(panel);
         }
@@ -760,9 +757,8 @@ namespace ConfigCreate.Controls
         }
 
         /// <summary>
-        /// SafeCopyInstance is set here, after fields have been added, and GetSetObject reads it
-        /// while fields are being added. Whether copies were made therefore depends on the value
-        /// the property had at that earlier time.
+        /// GetSetObject reads SafeCopyInstance while fields are being added, so setting it here
+        /// only affects fields added later. Saving follows the copies that were really made.
         /// </summary>
         public void ShowControls(bool safe_copy_instance = true, string role_name = null, DynamicBindingRoutePath[] binding_source = null)
         {
@@ -903,7 +899,7 @@ namespace ConfigCreate.Controls
             {
                 action?.Invoke();
             }
-            if (SafeCopyInstance)
+            if (!copy_reverse_list.IsEmpty)
             {
                 List<ParameterChange> tl = new List<ParameterChange>();
 
@@ -919,8 +915,7 @@ namespace ConfigCreate.Controls
                 tl = null;
             }
 
-            // Runs even when SafeCopyInstance is false. In that case panel.BindingObject is
-            // already the original and is found directly in config_list.
+            // A panel bound to an instance without a copy is found directly in config_list.
             SaveConfigFile();
             return true;
         }
@@ -948,8 +943,8 @@ namespace ConfigCreate.Controls
                 if (panel.SaveConfig)
                 {
                     object instance = panel.BindingObject;
-                    if (SafeCopyInstance && instance != null)
-                        copy_reverse_list.TryGetValue(instance, out instance);
+                    if (instance != null && copy_reverse_list.TryGetValue(instance, out object original))
+                        instance = original;
                     if (instance != null && config_list.TryGetValue(instance, out string file) && !string.IsNullOrEmpty(file))
                     {
                         if (!tdata.ContainsKey(instance))
@@ -1284,7 +1279,7 @@ namespace ConfigCreate.Controls
 
         /// <summary>
         /// Treats two nulls as equal and null against a non-null value as different. A
-        /// List&lt;string&gt; is equal when both lists have the same count and every item of origin
+        /// list is equal when both lists have the same count and every item of origin
         /// is in target, so order is ignored. For example, [a,b] equals [b,a], and [a,a,b] also
         /// equals [a,b,b].
         /// </summary>
@@ -1301,14 +1296,14 @@ namespace ConfigCreate.Controls
             }
             if (origin != null && target != null)
             {
-                if (type != null && type.Equals(typeof(List<string>)))
+                if (type != null && typeof(IList).IsAssignableFrom(type))
                 {
-                    var (o, t) = ((List<string>)origin, (List<string>)target);
+                    var (o, t) = ((IList)origin, (IList)target);
                     if (o.Count != t.Count)
                     {
                         return false;
                     }
-                    foreach (string str in o)
+                    foreach (object str in o)
                     {
                         if (!t.Contains(str))
                         {

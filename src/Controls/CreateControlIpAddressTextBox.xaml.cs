@@ -178,6 +178,10 @@ namespace ConfigCreate.Controls
         }
         private void PART_Number_ValueChanged(object sender, TextChangedEventArgs e)
         {
+            Number1 = int.TryParse(PART_Number1.Text, out var num1) ? num1 : null;
+            Number2 = int.TryParse(PART_Number2.Text, out var num2) ? num2 : null;
+            Number3 = int.TryParse(PART_Number3.Text, out var num3) ? num3 : null;
+            Number4 = int.TryParse(PART_Number4.Text, out var num4) ? num4 : null;
             this.Text = GetIPText(this);
         }
         private void PART_Number_PreviewTextInput(object sender, TextCompositionEventArgs e)

@@ -18,6 +18,9 @@ public class Settings
     [CreateTextBox("常规", "基本", "名称")]
     public string Name { get; set; } = "默认";
 
+    [CreateTextBox("常规", "基本", "备注")]
+    public string Note { get; set; } = string.Empty;
+
     [CreateNumeric("常规", "基本", "端口")]
     public int Port { get; set; } = 80;
 
@@ -76,6 +79,7 @@ public class RestoreTests
         var start = new DateTime(2026, 3, 14, 0, 0, 0);
         WriteConfig("restore_test.json",
             ("常规", "基本", "Name", "服务器"),
+            ("常规", "基本", "Note", "2024-01-02T03:04:05"),
             ("常规", "基本", "Port", 8080),
             ("常规", "基本", "Ratio", 0.75),
             ("常规", "基本", "Enabled", true),
@@ -88,6 +92,7 @@ public class RestoreTests
         settings.LoadCreateConfig();
 
         Assert.Equal("服务器", settings.Name);
+        Assert.Equal("2024-01-02T03:04:05", settings.Note);
         Assert.Equal(8080, settings.Port);
         Assert.Equal(0.75, settings.Ratio);
         Assert.True(settings.Enabled);
