@@ -241,7 +241,8 @@ public static partial class ConverterInternal
                 //排除string | List
                 if (pitype.IsClass &&
                     !pitype.Equals(typeof(string)) &&
-                    !pitype.IsGenericType)
+                    !pitype.IsGenericType &&
+                    !pitype.IsArray)
                 {
                     var pitype_value = pi.GetValue(obj);
                     if (pitype_value == null && null_for_create)

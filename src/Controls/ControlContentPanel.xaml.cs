@@ -146,12 +146,12 @@ namespace ConfigCreate.Controls
         }
 
         /// <summary>
-        /// Panels that carry an Invisible role rule are skipped here, so UpdateRolePermission keeps
-        /// sole control of whether they are shown.
+        /// Panels the current role may not see are skipped here, so UpdateRolePermission keeps
+        /// them hidden.
         /// </summary>
         private void SetPanelVisibility(CreateControlBasePanel panel, Model.VisibilityPanel vp)
         {
-            if (!panel.RolePermission.ContainsKey(RolePermissionType.Invisible))
+            if (panel.CheckRolePermission(RolePermissionType.Invisible, RoleName))
             {
                 panel.Visibility = vp.CheckVisibility() ? Visibility.Visible : Visibility.Collapsed;
             }
@@ -159,7 +159,7 @@ namespace ConfigCreate.Controls
 
         private void SetGroupVisibility(CreateControlGroup group, Model.VisibilityPanel vp)
         {
-            if (!group.RolePermission.ContainsKey(RolePermissionType.Invisible))
+            if (group.CheckRolePermission(RolePermissionType.Invisible, RoleName))
             {
                 group.Visibility = vp.CheckVisibility() ? Visibility.Visible : Visibility.Collapsed;
             }
@@ -924,7 +924,11 @@ namespace ConfigCreate.Controls
         {
             foreach (var panel in panel_list.Values)
             {
-                panel.TitleWidth = width;
+                // Text blocks keep the zero width that hides their title column.
+                if (panel.ControlType != ControlType.Label)
+                {
+                    panel.TitleWidth = width;
+                }
             }
         }
 

@@ -41,7 +41,7 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
     /// </summary>
     public Func<object, GroupHeader, List<BindingData>> BindingDataFunc;
 
-    private object main_content = new();
+    private object main_content;
 
     /// <summary>
     /// The tree always offers a "无" entry with an empty route, letting the user clear a chosen
@@ -263,8 +263,8 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
     }
 
     /// <summary>
-    /// Reads the property by reflection each time. It returns null for dictionary objects, for a
-    /// panel with no control yet, or when the property is not found.
+    /// Reads the key of a dictionary object, or the property by reflection, each time. It returns
+    /// null for a panel with no control yet, or when the key or property is not found.
     /// </summary>
     public object PanelValue
     {
@@ -272,6 +272,8 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
         {
             if (BindingObject == null)
                 return null;
+            if (BindingObject is IDictionary<string, object> values)
+                return values.TryGetValue(PropertyPath, out var value) ? value : null;
 
             var property = BindingObject.GetType().GetProperty(PropertyPath);
             if (property == null)
@@ -300,7 +302,7 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
                 data_list ??= new List<BindingData>();
                 data_list.Add(new BindingData() { NodeName = "无", RoutePath = "" });
             }
-            else if (!string.IsNullOrEmpty(data_list[0].RoutePath))
+            else if (!string.IsNullOrEmpty(data_list[0].RoutePath) || data_list[0].ChildNodes != null)
             {
                 data_list.Insert(0, new BindingData() { NodeName = "无", RoutePath = "" });
             }
@@ -328,11 +330,10 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
 
     #region 控件内容通知
     /// <summary>
-    /// Null values are dropped, so clearing a date or similar value to null raises no notification.
+    /// A null value notifies too, so clearing a date or similar value updates dependent rules.
     /// </summary>
     private void ContentChangedNotification(object value)
     {
-        if (value == null) return;
         if (!IsContentChangedNotification) return;
         if (Notification == null) return;
         Notification(this, value);
@@ -557,6 +558,8 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
         HandyControl.Controls.TextBox tb = new HandyControl.Controls.TextBox();
         Binding binding = new Binding(property_path);
         binding.Source = binding_object;
+        // The property follows each keystroke, so a rule reading PanelValue on TextChanged sees it.
+        binding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
         if (!ContentEnable || !pi.CanWrite)
             binding.Mode = BindingMode.OneWay;
         tb.SetBinding(TextBox.TextProperty, binding);
@@ -1291,8 +1294,7 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
     /// <returns></returns>
     public bool CheckValue(object value)
     {
-        // PanelValue uses reflection only, so it returns null for dictionary-bound panels, and
-        // this check then returns false.
+        // A null PanelValue, such as a missing key or property, makes this check return false.
         var pv = PanelValue;
         if (value == null || pv == null)
             return false;
@@ -1321,9 +1323,9 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
         if (!Necessary)
             return true;
 
-        // A panel bound to a data route is satisfied by a chosen non-empty route, whatever its own
-        // control holds.
-        if (IsFormBinding)
+        // A panel bound to a data route, or one that has no control of its own, is satisfied by a
+        // chosen non-empty route, whatever its own control holds.
+        if (IsFormBinding || MainContent == null)
             return !string.IsNullOrEmpty(BindingRoutePath);
 
         switch (ControlType)

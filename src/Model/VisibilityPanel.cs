@@ -18,13 +18,13 @@ internal class VisibilityPanel
     /// <summary>
     /// 取反
     /// </summary>
-    private bool IsReversal = true;
+    private List<bool> IsReversal = new List<bool>();
 
     public VisibilityPanel(CreateControlBasePanel panel, object value, bool is_reversal)
     {
         Panels.Add(panel);
         Values.Add(value);
-        IsReversal = is_reversal;
+        IsReversal.Add(is_reversal);
     }
 
     /// <summary>
@@ -33,11 +33,9 @@ internal class VisibilityPanel
     /// <param name="panel"></param>
     public void AddPanelAndValue(CreateControlBasePanel panel, object value, bool is_reversal)
     {
-        // Each call overwrites IsReversal, so the last call decides whether the whole result is
-        // inverted.
         Panels.Add(panel);
         Values.Add(value);
-        IsReversal = is_reversal;
+        IsReversal.Add(is_reversal);
     }
 
     /// <summary>
@@ -45,22 +43,20 @@ internal class VisibilityPanel
     /// </summary>
     public bool CheckVisibility()
     {
-        var visibility = IsVisible();
-        if (IsReversal)
-            return !visibility;
-        return visibility;
+        return IsVisible();
     }
 
     /// <summary>
-    /// True as soon as any panel matches its paired value, so the conditions act as an OR.
+    /// True only while every panel's rule holds: it matches its paired value, or does not when
+    /// that rule is inverted.
     /// </summary>
     private bool IsVisible()
     {
         for (int i = 0; i < Panels.Count; i++)
         {
-            if (Panels[i].CheckValue(Values[i]))
-                return true;
+            if (Panels[i].CheckValue(Values[i]) == IsReversal[i])
+                return false;
         }
-        return false;
+        return true;
     }
 }
