@@ -1,5 +1,6 @@
 // Stand-in for the HandyControl package, which is not served here. These attached values are
-// kept on the element; StatusSwitchElement.CheckedElement is shown by the ToggleButtonFlip style.
+// kept on the element; the TextBox style and the PasswordBox show InfoElement's, and the
+// ToggleButtonFlip style shows StatusSwitchElement.CheckedElement.
 using System.Windows;
 
 namespace HandyControl.Controls;

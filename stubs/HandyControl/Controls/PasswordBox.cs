@@ -1,9 +1,12 @@
 // Stand-in for the HandyControl package, which is not served here: a plain WPF password box
-// with an eye button that shows the text and a clear button.
+// with an eye button that shows the text, a clear button, and InfoElement.Placeholder shown while
+// it is empty.
 using HandyControl.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using System.Windows.Media;
 
 namespace HandyControl.Controls;
 
@@ -22,6 +25,7 @@ public class PasswordBox : UserControl
     private readonly TextBox plain = new() { VerticalContentAlignment = VerticalAlignment.Center, Visibility = Visibility.Collapsed };
     private readonly ToggleButton eye = new() { Content = "👁" };
     private readonly Button clear = new() { Content = "×" };
+    private readonly TextBlock placeholder = new() { Margin = new Thickness(3, 0, 0, 0), Foreground = Brushes.Gray, IsHitTestVisible = false, VerticalAlignment = VerticalAlignment.Center };
     private bool updating;
 
     public PasswordBox()
@@ -33,7 +37,8 @@ public class PasswordBox : UserControl
         clear.Click += (s, e) => OnInput(string.Empty);
         var buttons = new StackPanel { Orientation = Orientation.Horizontal, Children = { eye, clear } };
         DockPanel.SetDock(buttons, Dock.Right);
-        Content = new DockPanel { Children = { buttons, box, plain } };
+        placeholder.SetBinding(TextBlock.TextProperty, new Binding { Path = new PropertyPath(InfoElement.PlaceholderProperty), Source = this });
+        Content = new DockPanel { Children = { buttons, new Grid { Children = { box, plain, placeholder } } } };
     }
 
     public string UnsafePassword
@@ -87,6 +92,7 @@ public class PasswordBox : UserControl
             box.Password = password;
         if (plain.Text != password)
             plain.Text = password;
+        placeholder.Visibility = password.Length == 0 ? Visibility.Visible : Visibility.Collapsed;
         updating = false;
     }
 
