@@ -54,55 +54,23 @@ namespace ConfigCreate.Controls
                 // Parts beyond the fourth are ignored, and fields with no matching part keep their
                 // old value. For example, "10.1" updates only the first two fields.
                 var temp = e.NewValue?.ToString()?.Split('.');
+                // Each field change runs PART_Number_ValueChanged, which parses Number1..Number4
+                // from the clamped field text, so each lies between 0 and 255 or is null.
                 if (temp != null && temp.Length >= 1)
                 {
                     tbox.PART_Number1.Text = GetNumberText(temp[0]);
-                    // Each number is parsed from the clamped field text, not the raw part, so it
-                    // always lies between 0 and 255 or is null.
-                    if (int.TryParse(tbox.PART_Number1.Text, out var num))
-                    {
-                        tbox.Number1 = num;
-                    }
-                    else
-                    {
-                        tbox.Number1 = null;
-                    }
                 }
                 if (temp != null && temp.Length >= 2)
                 {
                     tbox.PART_Number2.Text = GetNumberText(temp[1]);
-                    if (int.TryParse(tbox.PART_Number2.Text, out var num))
-                    {
-                        tbox.Number2 = num;
-                    }
-                    else
-                    {
-                        tbox.Number2 = null;
-                    }
                 }
                 if (temp != null && temp.Length >= 3)
                 {
                     tbox.PART_Number3.Text = GetNumberText(temp[2]);
-                    if (int.TryParse(tbox.PART_Number3.Text, out var num))
-                    {
-                        tbox.Number3 = num;
-                    }
-                    else
-                    {
-                        tbox.Number3 = null;
-                    }
                 }
                 if (temp != null && temp.Length >= 4)
                 {
                     tbox.PART_Number4.Text = GetNumberText(temp[3]);
-                    if (int.TryParse(tbox.PART_Number4.Text, out var num))
-                    {
-                        tbox.Number4 = num;
-                    }
-                    else
-                    {
-                        tbox.Number4 = null;
-                    }
                 }
             }
             else
