@@ -1086,9 +1086,9 @@ namespace ConfigCreate.Controls
         }
 
         /// <summary>
-        /// Pushes incoming values onto the original objects by route path. With safe copies, a
-        /// binding whose object has no registered original is skipped. Entries whose route is
-        /// missing from the datas dictionary are also skipped.
+        /// Pushes incoming values onto the original objects by route path. A binding object that
+        /// has a safe copy maps to its original; one without a copy is itself the original. Entries
+        /// whose route is missing from the datas dictionary are skipped.
         /// </summary>
         public bool UpdateDynamicBindingData(IDictionary<string, object> datas, out string errmsg)
         {
@@ -1105,17 +1105,10 @@ namespace ConfigCreate.Controls
                     if (datas.ContainsKey(dps.BindingRoutePath) && dps.BindingObject != null)
                     {
                         object val = datas[dps.BindingRoutePath];
-                        if (SafeCopyInstance)
-                        {
-                            if (copy_reverse_list.TryGetValue(dps.BindingObject, out object instance))
-                            {
-                                dps.SetValue(instance, val);
-                            }
-                        }
-                        else
-                        {
-                            dps.SetValue(dps.BindingObject, val);
-                        }
+                        object instance = dps.BindingObject;
+                        if (copy_reverse_list.TryGetValue(instance, out object original))
+                            instance = original;
+                        dps.SetValue(instance, val);
 
                     }
                 }
