@@ -195,6 +195,17 @@ namespace ConfigCreate.Controls
             return null;
         }
 
+        /// <summary>
+        /// The original a safe copy was made from; an instance without a copy entry is itself the
+        /// original.
+        /// </summary>
+        private object GetOriginalObject(object instance)
+        {
+            if (instance != null && copy_reverse_list.TryGetValue(instance, out object original))
+                return original;
+            return instance;
+        }
+
         public void AddTextBox(string header_name, string group_name, object binding_object, string property_path, string title,
             string placeholder = null, int? text_lenght = null, bool show_clear_button = true, bool is_readonly = false, bool is_multiline = false, double height = 60, int? group_index = null, int? header_index = null, bool necessary = false, string remark = null, bool save_config = true)
         {
@@ -946,9 +957,7 @@ namespace ConfigCreate.Controls
                 var panel = panel_list[gh];
                 if (panel.SaveConfig)
                 {
-                    object instance = panel.BindingObject;
-                    if (instance != null && copy_reverse_list.TryGetValue(instance, out object original))
-                        instance = original;
+                    object instance = GetOriginalObject(panel.BindingObject);
                     if (instance != null && config_list.TryGetValue(instance, out string file) && !string.IsNullOrEmpty(file))
                     {
                         if (!tdata.ContainsKey(instance))
@@ -1105,10 +1114,7 @@ namespace ConfigCreate.Controls
                     if (datas.ContainsKey(dps.BindingRoutePath) && dps.BindingObject != null)
                     {
                         object val = datas[dps.BindingRoutePath];
-                        object instance = dps.BindingObject;
-                        if (copy_reverse_list.TryGetValue(instance, out object original))
-                            instance = original;
-                        dps.SetValue(instance, val);
+                        dps.SetValue(GetOriginalObject(dps.BindingObject), val);
 
                     }
                 }
