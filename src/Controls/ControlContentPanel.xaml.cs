@@ -993,9 +993,6 @@ namespace ConfigCreate.Controls
 
             }
             tdata.Clear();
-            // The registered config paths are cleared after every save. A second save therefore
-            // writes no files unless the sources are added again.
-            config_list.Clear();
             if (errs.Count > 0)
             {
                 throw new AggregateException(errs);
