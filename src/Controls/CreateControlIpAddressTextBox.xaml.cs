@@ -183,9 +183,8 @@ namespace ConfigCreate.Controls
         private void PART_Number_PreviewKeyDown(object sender, KeyEventArgs e)
         {
 
-            // Tab is handled here as well, so it moves only between the four fields. In the fourth
-            // field it goes nowhere, and focus cannot leave the control by Tab.
-            if (e.Key == Key.Decimal || e.Key == Key.OemPeriod || e.Key == Key.Tab)
+            // Tab and Shift+Tab are left to the normal focus order, so they also leave the control.
+            if (e.Key == Key.Decimal || e.Key == Key.OemPeriod)
             {
                 if (sender == this.PART_Number1)
                 {
