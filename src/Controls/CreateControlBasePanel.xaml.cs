@@ -814,7 +814,7 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
         DropDownElement.SetConsistentWidth(cbox, false);
         cbox.SelectionChanged += (sender, e) =>
         {
-            ContentChangedNotification(tl[cbox.SelectedIndex]);
+            ContentChangedNotification(cbox.SelectedItem);
         };
 
         MainContent = cbox;
