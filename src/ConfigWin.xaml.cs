@@ -584,7 +584,10 @@ namespace ConfigCreate
 		{
 			// ToBitmap turns the GDI icon into an image, so both overloads share the PNG
 			// conversion below.
-			this.Icon = Convert(icon.ToBitmap());
+			using (var bmp = icon.ToBitmap())
+			{
+				this.Icon = Convert(bmp);
+			}
 		}
 		public void SetFormIcon(System.Drawing.Image img)
 		{
