@@ -54,7 +54,7 @@ namespace ConfigCreate.Controls
             {
                 foreach (object key in DataTemplateManager.RegList.Keys)
                 {
-                    this.Resources.Add((object)key, DataTemplateManager.RegList[key]);
+                    this.Resources.Add(key, DataTemplateManager.RegList[key]);
                 }
             }
         }
@@ -65,7 +65,7 @@ namespace ConfigCreate.Controls
         public ContentPanelType PanelType
         {
             get => (ContentPanelType)this.GetValue(ControlContentPanel.PanelTypeProperty);
-            set => this.SetValue(ControlContentPanel.PanelTypeProperty, (object)value);
+            set => this.SetValue(ControlContentPanel.PanelTypeProperty, value);
         }
 
         public ObservableCollection<TabItem> TabItems { get; private set; } = new ObservableCollection<TabItem>();
@@ -78,8 +78,7 @@ namespace ConfigCreate.Controls
 
         private Model.GroupHeader CheckGroupHeader(string header_name, string group_name, string property_path)
         {
-            Model.GroupHeader pgh = new Model.GroupHeader(header_name, group_name, property_path);
-            return pgh;
+            return new Model.GroupHeader(header_name, group_name, property_path);
         }
 
         /// <summary>
@@ -656,7 +655,7 @@ namespace ConfigCreate.Controls
             {
                 return false;
             }
-            var dp = data.AddOrGetDockPanelData(dockpane_key, dock, parent_key, width, height);
+            data.AddOrGetDockPanelData(dockpane_key, dock, parent_key, width, height);
             return true;
         }
 
@@ -807,7 +806,7 @@ namespace ConfigCreate.Controls
                 {
                     TabItem ti = new TabItem
                     {
-                        Header = (object)data.HeaderName
+                        Header = data.HeaderName
                     };
                     first = ti;
 

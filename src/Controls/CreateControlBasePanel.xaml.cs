@@ -98,8 +98,7 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
     {
         get
         {
-            var result = (string)GetValue(TitleProperty);
-            return result;
+            return (string)GetValue(TitleProperty);
         }
         set
         {
@@ -407,8 +406,7 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
         if (e == null)
             return null;
 
-        var item = GetItem(tv.ItemContainerGenerator, roure_list);
-        return item;
+        return GetItem(tv.ItemContainerGenerator, roure_list);
     }
 
     /// <summary>
