@@ -143,12 +143,12 @@ public static partial class ConverterInternal
                         // the link stays within the same group by default.
                         if (!string.IsNullOrEmpty(vpanel.RelevanceHeaderName))
                         {
-                            hname = vpanel.RelevanceHeaderName ?? string.Empty;
+                            hname = vpanel.RelevanceHeaderName;
                         }
 
                         if (!string.IsNullOrEmpty(vpanel.RelevanceGroupName))
                         {
-                            gname = vpanel.RelevanceGroupName ?? string.Empty;
+                            gname = vpanel.RelevanceGroupName;
                         }
 
                         // The closure captures this iteration's vpanel, hname and gname; each loop
@@ -187,12 +187,12 @@ public static partial class ConverterInternal
 
                         if (!string.IsNullOrEmpty(vgroup.CheckHeaderName))
                         {
-                            hname = vgroup.CheckHeaderName ?? string.Empty;
+                            hname = vgroup.CheckHeaderName;
                         }
 
                         if (!string.IsNullOrEmpty(vgroup.CheckGroupName))
                         {
-                            gname = vgroup.CheckGroupName ?? string.Empty;
+                            gname = vgroup.CheckGroupName;
                         }
 
                         after_actions.Add(() =>

@@ -400,7 +400,7 @@ namespace ConfigCreate.Controls
             }
             if (!string.IsNullOrEmpty(remark))
             {
-                panel.Remark = remark ?? string.Empty;
+                panel.Remark = remark;
             }
 
             panel.ShowSwitchBut = show_switch_button;
@@ -432,7 +432,7 @@ namespace ConfigCreate.Controls
             }
             if (!string.IsNullOrEmpty(remark))
             {
-                panel.Remark = remark ?? string.Empty;
+                panel.Remark = remark;
             }
 
             panel.ShowSwitchBut = show_switch_button;

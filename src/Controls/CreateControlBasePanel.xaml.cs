@@ -1017,11 +1017,10 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
                 , typeof(List<string>));
 
         CreateControlOpenFile openFile = new CreateControlOpenFile();
-        // The empty-string check already excludes null, so the fallback never applies.
         if (!string.IsNullOrEmpty(dialog_title))
-            openFile.DialogTitle = dialog_title ?? string.Empty;
+            openFile.DialogTitle = dialog_title;
         if (!string.IsNullOrEmpty(dialog_filter))
-            openFile.DialogFilter = dialog_filter ?? string.Empty;
+            openFile.DialogFilter = dialog_filter;
         openFile.IsReadOnly = is_readonly;
         openFile.Multiselect = is_multiselect;
 
@@ -1104,13 +1103,13 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
 
         CreateControlSaveFile saveFile = new CreateControlSaveFile();
         if (!string.IsNullOrEmpty(dialog_title))
-            saveFile.DialogTitle = dialog_title ?? string.Empty;
+            saveFile.DialogTitle = dialog_title;
         if (!string.IsNullOrEmpty(dialog_filter))
-            saveFile.DialogFilter = dialog_filter ?? string.Empty;
+            saveFile.DialogFilter = dialog_filter;
         if (!string.IsNullOrEmpty(default_ext))
-            saveFile.DefaultExt = default_ext ?? string.Empty;
+            saveFile.DefaultExt = default_ext;
         if (!string.IsNullOrEmpty(initial_directory))
-            saveFile.InitialDirectory = initial_directory ?? string.Empty;
+            saveFile.InitialDirectory = initial_directory;
         saveFile.IsReadOnly = is_readonly;
 
         Binding binding = new Binding(property_path);
@@ -1152,7 +1151,7 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
 
         CreateControlOpenFolder openFolder = new CreateControlOpenFolder();
         if (!string.IsNullOrEmpty(dialog_description))
-            openFolder.Description = dialog_description ?? string.Empty;
+            openFolder.Description = dialog_description;
         openFolder.ShowNewFolderButton = show_new_folder_button;
         openFolder.RootFolder = root_folder;
         openFolder.IsReadOnly = is_readonly;

@@ -54,7 +54,7 @@ public class HeaderData
         {
             return true;    //没有设置角色权限，说明可见。
         }
-        return collection.Contains(role_name ?? string.Empty);
+        return collection.Contains(role_name);
     }
 
     /// <summary>
