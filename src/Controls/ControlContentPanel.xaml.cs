@@ -1237,22 +1237,22 @@ namespace ConfigCreate.Controls
                     PropertyInfo pInfo = target.GetType().GetProperty(path);
                     // The property has to be both readable and writable; otherwise the value can
                     // be neither compared nor copied back.
-                    if (pInfo == null || !pInfo.CanWrite || (pInfo != null && !pInfo.CanRead))
+                    if (pInfo == null || !pInfo.CanWrite || !pInfo.CanRead)
                     {
                         return;
                     }
-                    reval = pInfo?.GetValue(target);
-                    prval = pInfo?.GetValue(pt);
+                    reval = pInfo.GetValue(target);
+                    prval = pInfo.GetValue(pt);
                     if (!string.IsNullOrEmpty(panel.EditNotificationDefinition))
                     {
-                        if (!CheckObjectEquals(reval, prval, pInfo?.PropertyType))
+                        if (!CheckObjectEquals(reval, prval, pInfo.PropertyType))
                         {
                             ParameterChange parameter = new ParameterChange
                             {
                                 Definition = panel.EditNotificationDefinition,
                                 Origin = ObjectCloner.ObjectCloner.DeepClone<object>(prval),
                                 Target = ObjectCloner.ObjectCloner.DeepClone<object>(reval),
-                                ParameterType = pInfo?.PropertyType
+                                ParameterType = pInfo.PropertyType
                             };
                             tl.Add(parameter);
                         }
@@ -1264,14 +1264,14 @@ namespace ConfigCreate.Controls
                         if (target_list == null)
                         {
                             target_list = new List<string>();
-                            pInfo?.SetValue(pt, target_list);
+                            pInfo.SetValue(pt, target_list);
                         }
 
                         target_list.Clear();
                         target_list.AddRange(src);
                         return;
                     }
-                    pInfo?.SetValue(pt, reval);
+                    pInfo.SetValue(pt, reval);
                 }
             }
         }

@@ -868,7 +868,6 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
         HandyControl.Controls.DateTimePicker date = new HandyControl.Controls.DateTimePicker();
         Binding binding = new Binding(property_path);
         binding.Source = binding_object;
-        binding.Source = binding_object;
         if (!ContentEnable || !pi.CanWrite)
             binding.Mode = BindingMode.OneWay;
         date.SetBinding(HandyControl.Controls.DateTimePicker.SelectedDateTimeProperty, binding);
@@ -1224,9 +1223,6 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
         if (foreground != null)
             textbBlock.Foreground = foreground;
 
-        if (background != null)
-            textbBlock.Background = background;
-
         if (!string.IsNullOrEmpty(font_weight))
         {
             // The name is looked up among the static FontWeights properties by exact name, for
@@ -1235,10 +1231,7 @@ public partial class CreateControlBasePanel : System.Windows.Controls.UserContro
                 , BindingFlags.Public | BindingFlags.Static | BindingFlags.GetProperty);
             if (prop == null)
                 throw new ConfigException("FontWeights类中未找到【" + font_weight + "】名称的属性");
-            if (prop != null)
-            {
-                textbBlock.FontWeight = (FontWeight)prop.GetValue(null);
-            }
+            textbBlock.FontWeight = (FontWeight)prop.GetValue(null);
         }
 
         if (!string.IsNullOrEmpty(font_family))
