@@ -325,17 +325,17 @@ public static partial class ConverterInternal
                 // A key repeated in the file keeps its last value, because assignment overwrites
                 // earlier entries.
                 var dic_value = new Dictionary<Model.GroupHeader, object>();
-                var gen = JsonConvert.DeserializeObject<List<Model.GroupHeaderObject>>(File.ReadAllText(config_file),
+                var entries = JsonConvert.DeserializeObject<List<Model.GroupHeaderObject>>(File.ReadAllText(config_file),
                     new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
-                if (gen != null)
+                if (entries != null)
                 {
-                    foreach (var item in gen)
+                    foreach (var item in entries)
                     {
                         dic_value[item.GroupHeader] = item.Value;
                     }
 
-                    gen.Clear();
-                    gen = null;
+                    entries.Clear();
+                    entries = null;
                 }
 
                 foreach (PropertyInfo pi in obj_type.GetProperties())

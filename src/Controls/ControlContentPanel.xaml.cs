@@ -1168,21 +1168,21 @@ namespace ConfigCreate.Controls
             }
             string path = panel.PropertyPath;
             Model.GroupHeader gh = panel.GroupHeader;
-            if (copy_reverse_list.TryGetValue(target, out object pt))
+            if (copy_reverse_list.TryGetValue(target, out object original))
             {
                 object reval = null;
                 object prval = null;
                 // ExpandoObject originals are handled as string-keyed dictionaries, because their
                 // members cannot be reached through reflection.
-                if (pt is ExpandoObject)
+                if (original is ExpandoObject)
                 {
-                    var tdt = target as IDictionary<string, object>;
-                    var t_pt = pt as IDictionary<string, object>;
-                    if (tdt != null && t_pt != null)
+                    var target_values = target as IDictionary<string, object>;
+                    var original_values = original as IDictionary<string, object>;
+                    if (target_values != null && original_values != null)
                     {
                         // A key missing from either side means there is nothing to compare or
                         // copy, so the method returns without writing anything.
-                        if (tdt.TryGetValue(path, out reval) && t_pt.TryGetValue(path, out prval))
+                        if (target_values.TryGetValue(path, out reval) && original_values.TryGetValue(path, out prval))
                         {
                             // The type comes from the edited value; when that value is null the
                             // type is null, and CheckObjectEquals falls back to reference and
@@ -1216,7 +1216,7 @@ namespace ConfigCreate.Controls
                                 if (target_list == null)
                                 {
                                     target_list = new List<string>();
-                                    t_pt[path] = target_list;
+                                    original_values[path] = target_list;
                                 }
 
                                 target_list.Clear();
@@ -1224,7 +1224,7 @@ namespace ConfigCreate.Controls
                             }
                             else
                             {
-                                t_pt[path] = reval;
+                                original_values[path] = reval;
                             }
                             return;
                         }
@@ -1242,7 +1242,7 @@ namespace ConfigCreate.Controls
                         return;
                     }
                     reval = pInfo.GetValue(target);
-                    prval = pInfo.GetValue(pt);
+                    prval = pInfo.GetValue(original);
                     if (!string.IsNullOrEmpty(panel.EditNotificationDefinition))
                     {
                         if (!CheckObjectEquals(reval, prval, pInfo.PropertyType))
@@ -1264,14 +1264,14 @@ namespace ConfigCreate.Controls
                         if (target_list == null)
                         {
                             target_list = new List<string>();
-                            pInfo.SetValue(pt, target_list);
+                            pInfo.SetValue(original, target_list);
                         }
 
                         target_list.Clear();
                         target_list.AddRange(src);
                         return;
                     }
-                    pInfo.SetValue(pt, reval);
+                    pInfo.SetValue(original, reval);
                 }
             }
         }
@@ -1302,9 +1302,9 @@ namespace ConfigCreate.Controls
                     {
                         return false;
                     }
-                    foreach (object str in o)
+                    foreach (object item in o)
                     {
-                        if (!t.Contains(str))
+                        if (!t.Contains(item))
                         {
                             return false;
                         }
