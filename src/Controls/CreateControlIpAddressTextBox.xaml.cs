@@ -53,24 +53,24 @@ namespace ConfigCreate.Controls
             {
                 // Parts beyond the fourth are ignored, and fields with no matching part keep their
                 // old value. For example, "10.1" updates only the first two fields.
-                var temp = e.NewValue?.ToString()?.Split('.');
+                var parts = e.NewValue?.ToString()?.Split('.');
                 // Each field change runs PART_Number_ValueChanged, which parses Number1..Number4
                 // from the clamped field text, so each lies between 0 and 255 or is null.
-                if (temp != null && temp.Length >= 1)
+                if (parts != null && parts.Length >= 1)
                 {
-                    tbox.PART_Number1.Text = GetNumberText(temp[0]);
+                    tbox.PART_Number1.Text = GetNumberText(parts[0]);
                 }
-                if (temp != null && temp.Length >= 2)
+                if (parts != null && parts.Length >= 2)
                 {
-                    tbox.PART_Number2.Text = GetNumberText(temp[1]);
+                    tbox.PART_Number2.Text = GetNumberText(parts[1]);
                 }
-                if (temp != null && temp.Length >= 3)
+                if (parts != null && parts.Length >= 3)
                 {
-                    tbox.PART_Number3.Text = GetNumberText(temp[2]);
+                    tbox.PART_Number3.Text = GetNumberText(parts[2]);
                 }
-                if (temp != null && temp.Length >= 4)
+                if (parts != null && parts.Length >= 4)
                 {
-                    tbox.PART_Number4.Text = GetNumberText(temp[3]);
+                    tbox.PART_Number4.Text = GetNumberText(parts[3]);
                 }
             }
             else
